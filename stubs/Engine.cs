@@ -8,7 +8,7 @@ namespace UnityEngine {
 
 	//What the host calls: the scene's objects and one frame in Unity's order
 	public static class Engine {
-		public static readonly List<GameObject> objects = new List<GameObject>();
+		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<IEnumerator> coroutines = new List<IEnumerator>();
 		internal static readonly List<IEnumerator> startedCoroutines = new List<IEnumerator>();
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
