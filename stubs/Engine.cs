@@ -96,15 +96,16 @@ namespace UnityEngine {
 			contacts = now;
 		}
 
+		//Each side's scripts hear of the other's collider
 		static void Contact(Collider a, Collider b, string message){
-			foreach(Component component in a.gameObject.components.ToArray()){
+			Contact(a.gameObject, b, message);
+			Contact(b.gameObject, a, message);
+		}
+
+		static void Contact(GameObject gameObject, Collider other, string message){
+			foreach(Component component in gameObject.components.ToArray()){
 				if(component is MonoBehaviour){
-					Send((MonoBehaviour)component, message, b);
-				}
-			}
-			foreach(Component component in b.gameObject.components.ToArray()){
-				if(component is MonoBehaviour){
-					Send((MonoBehaviour)component, message, a);
+					Send((MonoBehaviour)component, message, other);
 				}
 			}
 		}
