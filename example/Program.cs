@@ -106,6 +106,8 @@ public class GameScene {
 		cameraScript = Add<CameraScript>(new GameObject("camera"));
 		cameraScript.transform.position = new Vector3(2, 6, -5);
 		cameraScript.sensX = cameraScript.sensY = 100;
+		cameraScript.minY = -80;
+		cameraScript.maxY = 80;
 		cameraScript.scrollSpeed = 5;
 		cameraScript.roboRef = robot;
 

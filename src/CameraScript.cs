@@ -78,6 +78,7 @@ public class CameraScript : MonoBehaviour {
 			if(m2Held && !m1Held){
 				mRotationX += Input.GetAxis("Mouse X") * sensX * Time.deltaTime;
 				mRotationY += Input.GetAxis("Mouse Y") * sensY * Time.deltaTime;
+				mRotationY = Mathf.Clamp(mRotationY, minY, maxY);
 				transform.localEulerAngles = new Vector3(-mRotationY, mRotationX, 0);
 			}
 

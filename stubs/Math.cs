@@ -56,6 +56,10 @@ namespace UnityEngine {
 			}
 			return current + Math.Sign(delta) * maxDelta;
 		}
+
+		public static float Clamp(float value, float min, float max){
+			return Math.Max(min, Math.Min(max, value));
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

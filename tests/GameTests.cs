@@ -176,6 +176,12 @@ public class GameTests {
 		GameScene.Mouse("2", 0, 12, 0);
 		scene.Frames(1);
 		Assert.InRange(camera.position.y, 4.9f, 5.1f);
+		GameScene.Mouse("1", 0, 30, 0);
+		scene.Frames(10);
+		Assert.Equal(new Vector3(280, 10, 0).ToString(), camera.eulerAngles.ToString());
+		GameScene.Mouse("1", 0, -30, 0);
+		scene.Frames(1);
+		Assert.Equal(new Vector3(330, 10, 0).ToString(), camera.eulerAngles.ToString());
 
 		scene = Scene(GameScene.DefaultMap, "CameraScript.followMode=true");
 		GameScene.Mouse("12", 6, 3, 0);
