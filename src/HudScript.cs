@@ -73,7 +73,7 @@ public class HudScript : MonoBehaviour {
 		
 			//Compose flat text string
 			foreach(var item in redList){
-				redText.GetComponent<Text>().text += item.ToString() + " >  ";
+				redText.GetComponent<Text>().text += item + " >  ";
 			}
 		}
 		//If a blue action was toggled
@@ -91,7 +91,7 @@ public class HudScript : MonoBehaviour {
 		
 			//Compose flat text string
 			foreach(var item in blueList){
-				blueText.GetComponent<Text>().text += item.ToString() + " > ";
+				blueText.GetComponent<Text>().text += item + " > ";
 			}
 		}
 		//If a yellow action was toggled
@@ -109,7 +109,7 @@ public class HudScript : MonoBehaviour {
 		
 			//Compose flat text string
 			foreach(var item in yellowList){
-				yellowText.GetComponent<Text>().text += item.ToString() + " > ";
+				yellowText.GetComponent<Text>().text += item + " > ";
 			}
 		}
 		//If a green action was toggled
@@ -127,7 +127,7 @@ public class HudScript : MonoBehaviour {
 		
 			//Compose flat text string
 			foreach(var item in greenList){
-				greenText.GetComponent<Text>().text += item.ToString() + " > ";
+				greenText.GetComponent<Text>().text += item + " > ";
 			}
 		}
 		//If a grey action was toggled
@@ -145,7 +145,7 @@ public class HudScript : MonoBehaviour {
 		
 			//Compose flat text string
 			foreach(var item in greyList){
-				greyText.GetComponent<Text>().text += item.ToString() + " > ";
+				greyText.GetComponent<Text>().text += item + " > ";
 			}
 		}
 		//If a pink action was toggled
@@ -163,7 +163,7 @@ public class HudScript : MonoBehaviour {
 		
 			//Compose flat text string
 			foreach(var item in pinkList){
-				pinkText.GetComponent<Text>().text += item.ToString() + " > ";
+				pinkText.GetComponent<Text>().text += item + " > ";
 			}
 		}
 	}

@@ -347,7 +347,7 @@ public class RobotScript : MonoBehaviour {
 				victoryTimer++;
 			}
 			else{
-				SceneManager.LoadScene("Level" + levelNumber.ToString());
+				SceneManager.LoadScene("Level" + levelNumber);
 			}
 		}
 	}
