@@ -4,7 +4,7 @@ using UnityEngine; //Needed for Unity-specific operations
 
 public class CameraScript : MonoBehaviour {
 
-	//Variables to hold mouse inputs #1
+	//Variables to hold mouse inputs
 	bool m1Held = false;
 	bool m2Held = false;
 	bool m3Held = false;
@@ -47,8 +47,7 @@ public class CameraScript : MonoBehaviour {
 	void Update () {
 
 		//If the player scrolls up/down, zoom in/out
-		float i = Input.GetAxis("Mouse ScrollWheel");
-		transform.Translate(0.0f, 0.0f, i * zoomSpeed, Space.Self);
+		transform.Translate(0.0f, 0.0f, Input.GetAxis("Mouse ScrollWheel") * zoomSpeed, Space.Self);
 
 		//Check for press of mouse 1
 		if(Input.GetMouseButton(0)){
